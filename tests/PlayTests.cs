@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // The play jobs, through the scene that the example builds, each game on a fresh save folder.
-public class PlayTests
+public partial class PlayTests
 {
     protected StringWriter output = new StringWriter();
 

@@ -141,6 +141,7 @@ public class ItemsManager : MonoBehaviour
             gameData.venuesList[i].isLocked = venuesList[i].GetComponent<VenueItem>().isLocked;
             gameData.venuesList[i].unlockPrice = venuesList[i].GetComponent<VenueItem>().unlockPrice;
             gameData.venuesList[i].currentRevenue = venuesList[i].GetComponent<VenueItem>().currentRevenue;
+            gameData.venuesList[i].initialRevenue = venuesList[i].GetComponent<VenueItem>().initialRevenue;
             gameData.venuesList[i].currentProductivity = venuesList[i].GetComponent<VenueItem>().currentProductivity;
             gameData.venuesList[i].currentCoefficient = venuesList[i].GetComponent<VenueItem>().currentCoefficient;
             gameData.venuesList[i].currentMultiplierPrice = venuesList[i].GetComponent<VenueItem>().currentMultiplierPrice;
