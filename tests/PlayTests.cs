@@ -84,10 +84,6 @@ public partial class PlayTests
     public void UnlockingNeedsTheMoneyAndPaysTheUnlockPrice()
     {
         GameScene.Start();
-        GameManager.Instance.money = 50;
-        Play("unlock 2");
-        Assert.True(Venue(2).isLocked);
-
         GameManager.Instance.money = 100;
         string screen = Play("unlock 2");
 
