@@ -316,6 +316,11 @@ namespace UnityEngine
         {
             return Math.Clamp(value, min, max);
         }
+
+        public static float Pow(float f, float p)
+        {
+            return MathF.Pow(f, p);
+        }
     }
 
     public class HeaderAttribute : Attribute

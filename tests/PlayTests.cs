@@ -78,6 +78,11 @@ public partial class PlayTests
         Assert.Contains("(sound: buy)", output.ToString());
         Play("buy 1");
         Assert.Equal(2, Venue(1).currentMultiplierNo);
+
+        BuyButton.Instance.currentValue = 10;
+        GameManager.Instance.money = 50;
+        screen = Play("wait 0.1", "buy 1");
+        Assert.Contains("level 12 (bar 48%), buy x10 for 84.19", screen);
     }
 
     [Fact]

@@ -1,4 +1,7 @@
+using System.Collections;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +29,12 @@ public partial class PlayTests
         Assert.DoesNotContain("Street Busker", GameScene.Screen());
         Assert.DoesNotContain("Better Speakers", GameScene.Screen());
         Assert.Contains("1. Neon Sign", GameScene.Screen());
+
+        using (FileStream file = File.Create(Application.persistentDataPath + "/playerInfo.dat"))
+        {
+            new BinaryFormatter().Serialize(file, new ArrayList { money });
+        }
+        Assert.Throws<SerializationException>(() => GameScene.Start());
     }
 
     [Fact]
@@ -39,15 +48,17 @@ public partial class PlayTests
     }
 
     [Fact]
-    public void SaveDataWritesTheGameDataAsJsonIntoTheProject()
+    public void SaveDataWritesTheGameDataAsJsonToTheGivenPath()
     {
         GameScene.Start();
         GameManager.Instance.money = 123;
         Play("wait 0.1");
 
-        Save.SaveData(ItemsManager.Instance.currentData, "unused");
+        string path = Application.persistentDataPath + "/saveData.json";
 
-        GameData saved = JsonUtility.FromJson<GameData>(File.ReadAllText(Application.streamingAssetsPath + "/../Resources/Data/saveData.json"));
+        Save.SaveData(ItemsManager.Instance.currentData, path);
+
+        GameData saved = JsonUtility.FromJson<GameData>(File.ReadAllText(path));
         Assert.Equal(123, saved.totalMoney);
         Assert.Equal("Jazz Club", saved.venuesList[1].venueName);
     }

@@ -26,6 +26,7 @@ public class JsonLoader : MonoBehaviour
             print(Application.persistentDataPath);
 
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SaveBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
             GameData data = (GameData)bf.Deserialize(file);
             loadedData = data;

@@ -14,7 +14,7 @@ public class Save
 
     public static void SaveGame(string path, GameData gameData)
     {
-        path = "Assets/Resources/Data/saveData.json";
+        path = string.IsNullOrEmpty(path) ? "Assets/Resources/Data/saveData.json" : path;
 
         string jsonString = JsonUtility.ToJson(gameData);
 

@@ -144,7 +144,7 @@ public class VenueItem : Item
         int temp = currentMultiplierNo;
 
         currentMultiplierNo += BuyButton.Instance.currentValue;
-        currentMultiplierPrice = currentMultiplierPrice * currentCoefficient * BuyButton.Instance.currentValue;
+        currentMultiplierPrice = currentMultiplierPrice * Mathf.Pow(currentCoefficient, BuyButton.Instance.currentValue);
         currentRevenue += initialRevenue * BuyButton.Instance.currentValue;
 
        for ( ++temp; temp <= currentMultiplierNo; temp++  )
