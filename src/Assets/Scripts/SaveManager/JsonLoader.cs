@@ -28,8 +28,7 @@ public class JsonLoader : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
-            GameData data = (GameData)bf.Deserialize(file);
-            loadedData = data;
+            loadedData = (GameData)bf.Deserialize(file);
             file.Close();
         }
         else if (Application.platform == RuntimePlatform.Android)
@@ -54,11 +53,7 @@ public class JsonLoader : MonoBehaviour
     {
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Create(Application.persistentDataPath + "/playerInfo.dat");
-        GameData data = new GameData();
-
-        data = dataToSave;
-
-        bf.Serialize(file, data);
+        bf.Serialize(file, dataToSave);
         file.Close();
     }
 }
