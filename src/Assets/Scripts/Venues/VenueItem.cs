@@ -83,7 +83,7 @@ public class VenueItem : Item
         nameText.GetComponent<Text>().text = name;
         lockedVenueTitleObject.GetComponent<Text>().text = name;
         multiplierNoTextObject.GetComponent<Text>().text = currentMultiplierNo.ToString();
-        multiplierPriceTextObject.GetComponent<Text>().text = ScaleValue.scaleValue(BuyButton.Instance.currentValue * currentMultiplierPrice).ToString();
+        multiplierPriceTextObject.GetComponent<Text>().text = ScaleValue.scaleValue(BuyButton.Instance.currentValue * currentMultiplierPrice);
         multiplierToBuyTextObject.GetComponent<Text>().text = "x" + BuyButton.Instance.currentValue.ToString();
         currentRevenueTextObject.GetComponent<Text>().text = ScaleValue.scaleValue(currentRevenue);
         lockedPriceTextObject.GetComponent<Text>().text = ScaleValue.scaleValue(unlockPrice);
@@ -126,7 +126,7 @@ public class VenueItem : Item
 
     public override bool CanBuy()
     {
-        return currentMultiplierPrice * BuyButton.Instance.currentValue <= GameManager.Instance.money ? true : false;
+        return currentMultiplierPrice * BuyButton.Instance.currentValue <= GameManager.Instance.money;
     }
 
     public override void Buy()
@@ -270,7 +270,7 @@ public class VenueItem : Item
 
     public bool CanUnlock()
     {
-        return GameManager.Instance.money - unlockPrice > 0 ? true : false;
+        return GameManager.Instance.money - unlockPrice > 0;
     }
 
 }
