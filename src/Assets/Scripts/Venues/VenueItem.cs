@@ -141,17 +141,17 @@ public class VenueItem : Item
 
     public void UpdateMultiplier()
     {
-        int temp = currentMultiplierNo;
+        int level = currentMultiplierNo;
 
         currentMultiplierNo += BuyButton.Instance.currentValue;
         currentMultiplierPrice = currentMultiplierPrice * Mathf.Pow(currentCoefficient, BuyButton.Instance.currentValue);
         currentRevenue += initialRevenue * BuyButton.Instance.currentValue;
 
-       for ( ++temp; temp <= currentMultiplierNo; temp++  )
+       for ( ++level; level <= currentMultiplierNo; level++  )
         {
-            if( temp % 25 == 0 || temp % 50 == 0 || temp % 100 == 0)
+            if( level % 25 == 0 || level % 50 == 0 || level % 100 == 0)
             {
-                if(temp % 75 != 0)
+                if(level % 75 != 0)
                 {
                     if(initialTimerValue > 0.5f)
                     {
